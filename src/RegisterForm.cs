@@ -14,25 +14,20 @@ using System.Diagnostics;
 
 
 using ProcessDirective.Check;
-using ProcessDirective.Conline;
-using ProcessDirective.Dialog;
-using ProcessDirective.DrawingsStamp;
-using ProcessDirective.Output;
-using ProcessDirective.Print;
 using ProcessDirective.Register;
-using ProcessDirective.SpreadSheet;
 using ProcessDirective.UserControlInner;
 
 using CommonClassLib;
-using CommonClassLib.Dao;
 using CommonClassLib.Types.Db;
 using CommonClassLib.Types.Db.Tables;
-using CommonClassLib.Types.Db.Tables.PostgreSQL;
 
 using CommonProcessLib;
 using CommonProcessLib.Process;
 
 using PdfToImage;
+
+using Npgsql;
+using CommonProcessLib.DirectDbAccess.process;
 
 namespace ProcessDirective
 {
@@ -767,6 +762,119 @@ namespace ProcessDirective
 			{
 				MessageBox.Show(ex.Message, Application.ProductName, MessageBoxButtons.OK, 
 					MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+			}
+		}
+
+		private bool initFlag;
+		private int CUST_ID, CIP_ID;
+		private const string DEFAULT_Time = "00:00";
+
+		private enum ClearMode { ClearButton }
+
+		//部品画像の選択ボタンと、登録する画像名を保持する非表示ラベルを作成
+		private void initHalvelControl()
+		{
+			for (int i = 0; i < picButtons.Length; i++)
+			{
+				picButtons[i] = new Button { Text = "画像" + (i + 1), Location = new Point(20 + i * 86, 490), Width = 80 };
+				invisiblEntryLabels[i] = new Label { Visible = false };
+				this.Controls.Add(picButtons[i]);
+				this.Controls.Add(invisiblEntryLabels[i]);
+			}
+		}
+
+		//最新の指示書NO（未登録なら空）
+		private string getNewestDirectionNo()
+		{
+			List<List<Object>> result = new DbAccesser().SelectData("SELECT 指示書no FROM 業務マスター ORDER BY 業務id DESC LIMIT 1");
+			return result.Count == 0 ? string.Empty : result[0][0].ToString();
+		}
+
+		//部品表グリッドを手配先マスターで初期化し、空行を rowCount 行追加
+		private void setInitGrid(int rowCount)
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("id", typeof(int));
+			table.Columns.Add("名称", typeof(string));
+			foreach (List<Object> row in new DbAccesser().SelectData("SELECT id, 名称 FROM 手配先マスター ORDER BY id"))
+			{
+				table.Rows.Add(row.ToArray());
+			}
+			dataGridLogistics.DataSource = table;
+			dgvPartsInfo.Rows.Clear();
+			if (rowCount > 0)
+			{
+				dgvPartsInfo.Rows.Add(rowCount);
+			}
+		}
+
+		//得意先が空か一覧にある名前なら true
+		private bool CheckDataForcmbClient()
+		{
+			return cmbClient.Text == "" || cmbClient.Items.Cast<object>().Any(item => item.ToString() == cmbClient.Text);
+		}
+
+		private void clearForm(ClearMode mode)
+		{
+			foreach (TextBox txt in this.Controls.OfType<TextBox>())
+			{
+				txt.Text = string.Empty;
+			}
+			mskTxtDelTime.Text = string.Empty;
+			foreach (Label lbl in invisiblEntryLabels)
+			{
+				lbl.Text = string.Empty;
+			}
+			foreach (MasterComboBox cmb in this.Controls.OfType<MasterComboBox>())
+			{
+				cmb.ItemSelect(null);
+			}
+			dtpOrderDay.Value = DateTime.Now;
+			dtpDeliveryDay.Value = DateTime.Now;
+			setInitGrid(0);
+			btnGetDataName.ForeColor = Color.Black;
+			foreach (Button btn in picButtons)
+			{
+				btn.ForeColor = Color.Black;
+			}
+			txtNewDirectiveNo.Text = getNewestDirectionNo();
+		}
+
+		//業務マスター（同じ指示書NOがあれば上書き）と部品表を登録
+		private void entryAllData()
+		{
+			if (mskTxtDelTime.Text == "  :")
+			{
+				mskTxtDelTime.Text = DEFAULT_Time;
+			}
+			CUST_ID = cmbClient.Items.OfType<マスターTableDataSetType>().Where(item => item.名称 == cmbClient.Text).Select(item => item.id).FirstOrDefault();
+			CIP_ID = cmbctctPerson.Items.OfType<マスターTableDataSetType>().Where(item => item.名称 == cmbctctPerson.Text).Select(item => item.id).FirstOrDefault();
+
+			string[] columns = { "指示書no", "jobname", "見積書no", "得意先id", "メーカー", "事業部", "担当者id", "担当者", "連絡先", "email",
+				"工程概要1", "工程概要2", "工程概要3", "工程概要4", "工程概要5", "入手資料1", "入手資料2", "入手資料3", "入手資料4",
+				"備考", "データフォルダ", "受注日", "納入日", "納入時間", "納入方法", "営業担当者", "登録者id" };
+			object[] values = { txtDrctvNo.Text, txtJobName.Text, txtEstimation.Text, CUST_ID, cmbMaker.Text, cmbMakerUnit.Text, CIP_ID, cmbctctPerson.Text, txtTelNo.Text, txtEmail.Text,
+				cmbPrcInfo.Text, cmbPrcInfo2.Text, cmbPrcInfo3.Text, cmbPrcInfo4.Text, cmbPrcInfo5.Text, cmbGotData1.Text, cmbGotData2.Text, cmbGotData3.Text, cmbGotData4.Text,
+				txtOtherInfo.Text, txtDataFolder.Text, dtpOrderDay.Value.Value.Date, dtpDeliveryDay.Value.Value.Date, mskTxtDelTime.Text, cmbHowToDelivery.Text, cmbOperate.Text, chargeId };
+			string names = string.Join(", ", columns);
+			string sql = "INSERT INTO 業務マスター (" + names + ") VALUES (" + string.Join(", ", columns.Select((c, i) => "@p" + i))
+				+ ") ON CONFLICT (指示書no) DO UPDATE SET (" + names + ") = (" + string.Join(", ", columns.Select(c => "EXCLUDED." + c)) + ") RETURNING 業務id";
+			DbAccesser dba = new DbAccesser();
+			object id = dba.ExecuteData(sql, values.Select((v, i) => new NpgsqlParameter("p" + i, v)).ToArray());
+
+			dba.ExecuteData("DELETE FROM 部品表 WHERE 業務id = @id", new NpgsqlParameter("id", id));
+			int lineNo = 0;
+			foreach (DataGridViewRow row in dgvPartsInfo.Rows)
+			{
+				object[] cells = { row.Cells[dataGridPartsName.Name].Value, row.Cells[dataGridDataName.Name].Value,
+					row.Cells[dataGridLogistics.Name].Value, row.Cells[dataGridRemarks.Name].Value };
+				if (row.IsNewRow || cells.All(v => v == null || v.ToString() == ""))
+				{
+					continue;
+				}
+				dba.ExecuteData("INSERT INTO 部品表 (業務id, 行no, 部品名称, データ名, 手配先id, 備考) VALUES (@id, @no, @p0, @p1, @p2, @p3)",
+					new NpgsqlParameter("id", id), new NpgsqlParameter("no", ++lineNo), new NpgsqlParameter("p0", cells[0] ?? DBNull.Value),
+					new NpgsqlParameter("p1", cells[1] ?? DBNull.Value), new NpgsqlParameter("p2", cells[2] ?? DBNull.Value), new NpgsqlParameter("p3", cells[3] ?? DBNull.Value));
 			}
 		}
 	}
