@@ -16,7 +16,7 @@ namespace ProcessDirective
 		private MasterComboBox cmbPrcInfo, cmbPrcInfo2, cmbPrcInfo3, cmbPrcInfo4, cmbPrcInfo5, cmbGotData1, cmbGotData2, cmbGotData3, cmbGotData4;
 		private DataGridView dgvPartsInfo;
 		private DataGridViewTextBoxColumn dataGridPartsName, dataGridDataName, dataGridRemarks;
-		private DataGridViewComboBoxColumn dataGridLogistics;
+		private SourceComboBoxColumn dataGridLogistics;
 
 		//見出しラベルを付けてコントロールを配置する
 		private T Place<T>(T control, string caption, int x, int y, int width) where T : Control
@@ -52,8 +52,8 @@ namespace ProcessDirective
 			this.btnGetDataName = new Button { Text = "参照", Location = new Point(345, 419), Width = 75 };
 			this.Controls.Add(this.btnGetDataName);
 
-			this.dtpOrderDay = Place(new NullableDateTimePicker(), "受注日", 460, 90, 160);
-			this.dtpDeliveryDay = Place(new NullableDateTimePicker(), "納入日", 460, 120, 160);
+			this.dtpOrderDay = Place(new NullableDateTimePicker { Format = DateTimePickerFormat.Short }, "受注日", 460, 90, 160);
+			this.dtpDeliveryDay = Place(new NullableDateTimePicker { Format = DateTimePickerFormat.Short }, "納入日", 460, 120, 160);
 			this.mskTxtDelTime = Place(new ValidatingMaskedTextBox { Mask = "90:00", ValidatingType = typeof(DateTime) }, "納入時間", 460, 150, 60);
 			this.cmbHowToDelivery = Place(new MasterComboBox(), "納入方法", 460, 180, 220);
 			this.cmbPrcInfo = Place(new MasterComboBox(), "工程概要1", 460, 210, 220);
@@ -68,7 +68,7 @@ namespace ProcessDirective
 
 			this.dataGridPartsName = new DataGridViewTextBoxColumn { Name = "dataGridPartsName", HeaderText = "部品名称", Width = 240 };
 			this.dataGridDataName = new DataGridViewTextBoxColumn { Name = "dataGridDataName", HeaderText = "データ名", Width = 200 };
-			this.dataGridLogistics = new DataGridViewComboBoxColumn { Name = "dataGridLogistics", HeaderText = "手配先", Width = 160, ValueMember = "id", DisplayMember = "名称" };
+			this.dataGridLogistics = new SourceComboBoxColumn { Name = "dataGridLogistics", HeaderText = "手配先", Width = 160, ValueMember = "id", DisplayMember = "名称" };
 			this.dataGridRemarks = new DataGridViewTextBoxColumn { Name = "dataGridRemarks", HeaderText = "備考", Width = 200 };
 			this.dgvPartsInfo = new DataGridView { Location = new Point(20, 530), Size = new Size(860, 170) };
 			this.dgvPartsInfo.Columns.AddRange(this.dataGridPartsName, this.dataGridDataName, this.dataGridLogistics, this.dataGridRemarks);
