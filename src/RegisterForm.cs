@@ -873,8 +873,8 @@ namespace ProcessDirective
 					continue;
 				}
 				dba.ExecuteData("INSERT INTO 部品表 (業務id, 行no, 部品名称, データ名, 手配先id, 備考) VALUES (@id, @no, @p0, @p1, @p2, @p3)",
-					new NpgsqlParameter("id", id), new NpgsqlParameter("no", ++lineNo), new NpgsqlParameter("p0", cells[0] ?? DBNull.Value),
-					new NpgsqlParameter("p1", cells[1] ?? DBNull.Value), new NpgsqlParameter("p2", cells[2] ?? DBNull.Value), new NpgsqlParameter("p3", cells[3] ?? DBNull.Value));
+					cells.Select((v, i) => new NpgsqlParameter("p" + i, v ?? DBNull.Value))
+						.Concat(new[] { new NpgsqlParameter("id", id), new NpgsqlParameter("no", ++lineNo) }).ToArray());
 			}
 		}
 	}

@@ -94,11 +94,6 @@ namespace ProcessDirective.Tests
 			return string.Join("|", messages);
 		}
 
-		private List<List<object>> Select(string sql)
-		{
-			return db.SelectData(sql);
-		}
-
 		[Fact]
 		public void Load_FillsCombosFromActiveMasters()
 		{
@@ -122,10 +117,10 @@ namespace ProcessDirective.Tests
 			Fill("A-1234567");
 
 			Assert.Equal("データ登録が完了しました", Regist());
-			List<List<object>> rows = Select("SELECT 業務id, jobname, 得意先id, 担当者id, 担当者, 受注日, 納入日, 納入時間, 工程概要2, 営業担当者 FROM 業務マスター");
+			List<List<object>> rows = db.SelectData("SELECT 業務id, jobname, 得意先id, 担当者id, 担当者, 受注日, 納入日, 納入時間, 工程概要2, 営業担当者 FROM 業務マスター");
 			Assert.Single(rows);
 			Assert.Equal(new object[] { "試作部品加工", 1, 2, "鈴木", DateTime.Today, DateTime.Today.AddDays(3), "12:30", "研磨", "田中一郎" }, rows[0].Skip(1));
-			List<List<object>> parts = Select("SELECT 業務id, 行no, 部品名称, データ名, 手配先id, 備考 FROM 部品表 ORDER BY 行no");
+			List<List<object>> parts = db.SelectData("SELECT 業務id, 行no, 部品名称, データ名, 手配先id, 備考 FROM 部品表 ORDER BY 行no");
 			Assert.Equal(new object[] { rows[0][0], 1, "ブラケット", "bracket.dxf", 2, "2個" }, parts[0]);
 			Assert.Equal(new object[] { rows[0][0], 2, "カバー", DBNull.Value, 1, DBNull.Value }, parts[1]);
 			Assert.Equal(2, parts.Count);
@@ -139,21 +134,21 @@ namespace ProcessDirective.Tests
 			C("mskTxtDelTime").Text = "";
 			Assert.Equal("データ登録が完了しました", Regist());
 			Assert.Equal("  :", C("mskTxtDelTime").Text);
-			List<object> first = Select("SELECT 業務id, jobname, 納入時間 FROM 業務マスター")[0];
+			List<object> first = db.SelectData("SELECT 業務id, jobname, 納入時間 FROM 業務マスター")[0];
 			Assert.Equal("00:00", first[2]);
 
 			C("txtJobName").Text = "改訂";
 			Get<DataGridView>("dgvPartsInfo").Rows.RemoveAt(0);
 			Assert.StartsWith("その指示書番号は既に使用されていますが", Regist(DialogResult.No));
 			Assert.Equal(2, Regist(DialogResult.Yes, DialogResult.No).Split('|').Length);
-			Assert.Equal(first, Select("SELECT 業務id, jobname, 納入時間 FROM 業務マスター")[0]);
-			Assert.Equal(2, Select("SELECT * FROM 部品表").Count);
+			Assert.Equal(first, db.SelectData("SELECT 業務id, jobname, 納入時間 FROM 業務マスター")[0]);
+			Assert.Equal(2, db.SelectData("SELECT * FROM 部品表").Count);
 
 			Assert.EndsWith("データ登録が完了しました", Regist(DialogResult.Yes, DialogResult.Yes));
-			Assert.Equal(new object[] { first[0], "改訂" }, Select("SELECT 業務id, jobname FROM 業務マスター")[0]);
-			Assert.Single(Select("SELECT 業務id FROM 業務マスター"));
-			Assert.Equal(new object[] { "カバー" }, Select("SELECT 部品名称 FROM 部品表")[0]);
-			Assert.Single(Select("SELECT 部品名称 FROM 部品表"));
+			Assert.Equal(new object[] { first[0], "改訂" }, db.SelectData("SELECT 業務id, jobname FROM 業務マスター")[0]);
+			Assert.Single(db.SelectData("SELECT 業務id FROM 業務マスター"));
+			Assert.Equal(new object[] { "カバー" }, db.SelectData("SELECT 部品名称 FROM 部品表")[0]);
+			Assert.Single(db.SelectData("SELECT 部品名称 FROM 部品表"));
 		}
 
 		[Fact]
@@ -182,7 +177,7 @@ namespace ProcessDirective.Tests
 				Assert.StartsWith(c.message, Regist());
 			}
 			Assert.Equal("", C("cmbOperate").Text);
-			Assert.Empty(Select("SELECT * FROM 業務マスター"));
+			Assert.Empty(db.SelectData("SELECT * FROM 業務マスター"));
 		}
 
 		[Fact]
