@@ -185,24 +185,6 @@ namespace ProcessDirective
 		private void RegisterForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
 
-			//写真から作成した作業用フォルダーの削除
-			try
-			{
-				// The Img work folder is found relative to the current directory, not the
-				// executable, and it is deleted before the user is asked whether to exit. If the
-				// user cancels closing, the folder is already gone. Errors while deleting are
-				// ignored so that closing can still go ahead.
-				string BaseDir = Directory.GetCurrentDirectory();
-				string FolderName = string.Format ("{0}\\{1}", BaseDir, "Img");
-				if (Directory.Exists(FolderName))
-				{
-					Directory.Delete(FolderName, true);
-				}
-			}
-			catch (System.Exception)
-			{
-			}
-
 			try
 			{
 				string dialogTitle = LblTitle.Text.Trim() + "を終了しますか？";
@@ -217,6 +199,23 @@ namespace ProcessDirective
 				else
 				{
 					e.Cancel = false;
+
+					//写真から作成した作業用フォルダーの削除
+					try
+					{
+						// The Img work folder beside the executable is deleted once the user has
+						// chosen to exit. Errors while deleting are ignored so that closing can
+						// still go ahead.
+						string BaseDir = Application.StartupPath;
+						string FolderName = string.Format ("{0}\\{1}", BaseDir, "Img");
+						if (Directory.Exists(FolderName))
+						{
+							Directory.Delete(FolderName, true);
+						}
+					}
+					catch (System.Exception)
+					{
+					}
 				}
 				// Settings are saved whatever the user answers, including when closing is
 				// cancelled.

@@ -221,21 +221,34 @@ namespace ProcessDirective.Tests
 		}
 
 		[Fact]
-		public void Closing_DeletesImgFolderAndAsks()
+		public void Closing_AsksThenDeletesImgFolderBesideExecutable()
 		{
 			Open();
-			string img = Path.Combine(Directory.GetCurrentDirectory(), "Img");
+			string img = Path.Combine(Application.StartupPath, "Img");
 			Directory.CreateDirectory(img);
+			//ファイルダイアログなどで作業フォルダーが変わった場合
+			string current = Directory.GetCurrentDirectory();
+			string other = Path.Combine(Path.GetTempPath(), "ProcessDirectiveTests");
+			Directory.CreateDirectory(Path.Combine(other, "Img"));
+			Directory.SetCurrentDirectory(other);
+			try
+			{
+				answers.Enqueue(DialogResult.No);
+				form.Close();
+				Assert.True(Directory.Exists(img));
+				Assert.False(form.IsDisposed);
+				Assert.Equal(new[] { "指示書登録を終了しますか？" }, messages);
 
-			answers.Enqueue(DialogResult.No);
-			form.Close();
-			Assert.False(Directory.Exists(img));
-			Assert.False(form.IsDisposed);
-			Assert.Equal(new[] { "指示書登録を終了しますか？" }, messages);
-
-			answers.Enqueue(DialogResult.Yes);
-			form.Close();
-			Assert.True(form.IsDisposed);
+				answers.Enqueue(DialogResult.Yes);
+				form.Close();
+				Assert.True(form.IsDisposed);
+				Assert.False(Directory.Exists(img));
+				Assert.True(Directory.Exists(Path.Combine(other, "Img")));
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(current);
+			}
 		}
 	}
 }
