@@ -8,7 +8,10 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
 	apt-get update -qq
 	DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel libmono-system-windows-forms4.0-cil libmono-i18n-cjk4.0-cil xvfb xauth postgresql fonts-ipafont-gothic
 fi
-pg_ctlcluster 15 main start 2>/dev/null || pg_ctlcluster 15 main status >/dev/null
+if ! pg_ctlcluster 15 main status >/dev/null 2>&1; then
+	rm -f /var/run/postgresql/.s.PGSQL.5432.lock # left behind by a server that no longer runs
+	pg_ctlcluster 15 main start
+fi
 su postgres -c "psql -q -c \"ALTER USER postgres PASSWORD 'postgres'\""
 if [ -z "$(su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname = '$db'\"")" ]; then
 	su postgres -c "createdb $db"
