@@ -97,7 +97,7 @@ namespace ProcessDirective
 				EntryMode.setMode(true);
 
 				//ラベルの初期化
-				initHalvelControl();
+				initImageControl();
 
 				//フォームの自動スクロールを有効にし、位置を調整
 				this.AutoScroll = true;
@@ -771,7 +771,7 @@ namespace ProcessDirective
 		private enum ClearMode { ClearButton }
 
 		//部品画像の選択ボタンと、登録する画像名を保持する非表示ラベルを作成
-		private void initHalvelControl()
+		private void initImageControl()
 		{
 			for (int i = 0; i < picButtons.Length; i++)
 			{
