@@ -104,7 +104,7 @@ namespace ProcessDirective
 				this.AutoScrollPosition = new Point(0, 0);
 
 				//指示書NO設定
-				txtNewDirectiveNo.Text = (getNewestDirectionNo()).ToString();
+				txtNewDirectiveNo.Text = getNewestDirectionNo();
 
 
                 //得意先コンボボックス
@@ -282,8 +282,7 @@ namespace ProcessDirective
 
 				}
 				//プログラム使用不可禁止文字チェック
-				var bl01 = IsProgramCheck();
-				if (bl01 == false)
+				if (IsProgramCheck() == false)
 				{
 					return;
 				}
@@ -610,9 +609,8 @@ namespace ProcessDirective
 					if (dr == DialogResult.Yes)
 					{
 
-						string dialogTitle2 = @"保守アプリケーション";
 						DialogResult dr2 = MessageBox.Show(@"本当に上書きを行ってもよろしいですか？",
-								dialogTitle2, MessageBoxButtons.YesNo, MessageBoxIcon.Warning,
+								dialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Warning,
 								MessageBoxDefaultButton.Button2);
 
 						switch (dr2)
