@@ -8,8 +8,9 @@ if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command
 	apt-get update -qq
 	DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel libmono-system-windows-forms4.0-cil libmono-i18n-cjk4.0-cil xvfb xauth postgresql fonts-ipafont-gothic
 fi
-if ! pg_ctlcluster 15 main status >/dev/null 2>&1; then
-	rm -f /var/run/postgresql/.s.PGSQL.5432.lock # left behind by a server that no longer runs
+if ! pg_isready -q; then
+	# left behind by a server that no longer runs; their PIDs may now belong to other processes
+	rm -f /var/lib/postgresql/15/main/postmaster.pid /var/run/postgresql/.s.PGSQL.5432.lock
 	pg_ctlcluster 15 main start
 fi
 su postgres -c "psql -q -c \"ALTER USER postgres PASSWORD 'postgres'\""
